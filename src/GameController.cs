@@ -51,6 +51,7 @@ public class GameController : MonoBehaviour {
 
 		//根据用户选择的类别来设置当前关卡值
 		currLevel = Settings.currentPack == 1 ? Settings.currentLevel : Settings.currentLevel2;
+		Params.init(currLevel);
 
 		// Init ball
 		if (Params.initBallNum > 0) {
@@ -229,6 +230,7 @@ public class GameController : MonoBehaviour {
 
 			Params.isStop = true;
 			Params.isPassed = true;
+			StartCoroutine(failedSched(0.5f));
 		}
 
 		// Check Level
@@ -308,7 +310,8 @@ public class GameController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Waits overTime seconds before flagging game over so the fail sound and state can show first.
+	/// Waits overTime seconds before flagging game over and closing the level, so the pass or fail
+	/// sound and state can show first.
 	/// </summary>
 	private IEnumerator failedSched(float overTime) {
 
@@ -318,6 +321,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		Params.isGameOver = true;
+		Params.closedLevel = true;
 		
 	}
 
