@@ -164,8 +164,6 @@ namespace UnityEngine {
 			value?.children.Add(this);
 		}
 
-		public Transform GetChild(int index) { return children[index]; }
-
 		public void Rotate(Vector3 eulers, Space relativeTo) {
 			rotation = Quaternion.Euler(0, 0, rotation.eulerAngles.z + eulers.z);
 		}

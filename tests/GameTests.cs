@@ -46,7 +46,7 @@ public class GameTests {
 	static float page(float x) {
 		tap(x, -50);
 		Host.run(0.3f);
-		return Host.objects.First(o => o.name == "board").transform.localPosition.x;
+		return named("board").transform.localPosition.x;
 	}
 
 	static CircleController[] balls(bool running) {
