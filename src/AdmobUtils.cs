@@ -70,6 +70,9 @@ public class AdmobUtils {
 
 	public static void loadInterstitial()
 	{
+		if(interstitial!=null){
+			interstitial.Destroy();
+		}
 		interstitial = new InterstitialAd("ca-app-pub-XXXXXXXXXXXXXXXX/INTERSTITIAL_UNIT_ID");
 		AdRequest request = new AdRequest.Builder().Build();
 		interstitial.LoadAd(request);

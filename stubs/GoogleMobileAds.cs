@@ -35,6 +35,7 @@ namespace GoogleMobileAds.Api {
 		public InterstitialAd(string adUnitId) {}
 		public void LoadAd(AdRequest request) { loaded = true; }
 		public bool IsLoaded() { return loaded; }
+		public void Destroy() { loaded = false; AdClosed = null; }
 
 		public void Show() {
 			loaded = false;
