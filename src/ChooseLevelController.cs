@@ -51,8 +51,7 @@ public class ChooseLevelController : MonoBehaviour {
 				maxPage++;
 			}
 			float tpX = (buttonIndex%7)*lBlock-MAX_X+x;
-			float tpY = y;
-			buttons[buttonIndex] = (GameObject) Instantiate(levelBtPrefab,new Vector3(tpX,tpY,0),levelBtPrefab.transform.rotation);
+			buttons[buttonIndex] = (GameObject) Instantiate(levelBtPrefab,new Vector3(tpX,y,0),levelBtPrefab.transform.rotation);
 			buttons[buttonIndex].transform.parent = board.transform;
 			LevelButtonController levelBtControler = buttons[buttonIndex].GetComponent("LevelButtonController")  as LevelButtonController;
 			levelBtControler.setText(buttonIndex+1);
