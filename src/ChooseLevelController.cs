@@ -126,7 +126,7 @@ public class ChooseLevelController : MonoBehaviour {
 						onNextClick();
 					}else if(hit.collider.gameObject==previewBt && selectedObj==previewBt)
 					{
-						onePreviewClick();
+						onPreviewClick();
 					}else{
 						// Any other hit is matched against the level buttons; objects that are
 						// none of them do nothing.
@@ -154,7 +154,7 @@ public class ChooseLevelController : MonoBehaviour {
 		StartCoroutine(MoveObject(board,board.transform.localPosition,target,0.2f));
 	}
 
-	private void onePreviewClick(){
+	private void onPreviewClick(){
 		Settings.playSound(buttonClick);
 		currentPage--;
 		if(currentPage<0){
